@@ -1,0 +1,6 @@
+namespace Platform
+{
+	public abstract class NativePlatform : AbstractPlatform
+	{
+	}
+}
