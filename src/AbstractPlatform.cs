@@ -54,28 +54,22 @@ namespace Platform
 
 		protected void NotifySetting (IDictionary<string, string> setting)
 		{
-			this.Notify ("Setting", setting);
+			this.Notified?.Invoke ("Setting", setting);
 		}
 
 		protected void NotifyAuthResult (IDictionary<string, string> result)
 		{
-			this.Notify ("AuthResult", result);
+			this.Notified?.Invoke ("AuthResult", result);
 		}
 
 		protected void NotifyRegisterResult (IDictionary<string, string> result)
 		{
-			this.Notify ("RegisterResult", result);
+			this.Notified?.Invoke ("RegisterResult", result);
 		}
 
 		protected void NotifyBuyIAPResult (IDictionary<string, string> result)
 		{
-			this.Notify ("BuyIAPResult", result);
-		}
-
-		private void Notify (string name, IDictionary<string, string> map)
-		{
-			if (this.Notified != null)
-				this.Notified (name, map);
+			this.Notified?.Invoke ("BuyIAPResult", result);
 		}
 	}
 }

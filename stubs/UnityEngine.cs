@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class MonoBehaviour
 	{
-		// Runs the coroutine to its end, one step a frame.
+		// Runs the coroutine to its end, a step a frame.
 		public void StartCoroutine (IEnumerator routine)
 		{
 			while (routine.MoveNext ())
@@ -19,7 +19,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string streamingAssetsPath = "StreamingAssets";
-		public static bool isWebPlayer = false;
+		public static bool isWebPlayer;
 
 		public static void OpenURL (string url)
 		{
@@ -47,8 +47,7 @@ namespace UnityEngine
 		private async void Get (string url)
 		{
 			try {
-				HttpResponseMessage response = await WWW.client.GetAsync (url);
-				this.text = await response.EnsureSuccessStatusCode ().Content.ReadAsStringAsync ();
+				this.text = await WWW.client.GetStringAsync (url);
 			} catch (Exception e) {
 				this.error = e.Message;
 			}
