@@ -6,7 +6,7 @@ namespace Platform
 {
 	public abstract class AbstractPlatform : UnityEngine.MonoBehaviour
 	{
-		// The game hears every result here, under the Notify method's name less "Notify".
+		// Each result, named as its Notify method less "Notify".
 		public event Action<string, IDictionary<string, string>> Notified;
 
 		public abstract void Init ();
@@ -29,7 +29,7 @@ namespace Platform
 			return AbstractPlatform.ParsePairs (text.Split ('&'));
 		}
 
-		// A pair splits at its first '=', so a value may hold '=' too; a pair with none is skipped.
+		// A pair splits at its first '='; one without '=' is skipped.
 		private static Dictionary<string, string> ParsePairs (string[] pairs)
 		{
 			Dictionary<string, string> map = new Dictionary<string, string> ();

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour
 	{
-		// Runs the coroutine to its end, a step a frame.
 		public void StartCoroutine (IEnumerator routine)
 		{
 			while (routine.MoveNext ())
