@@ -11,7 +11,7 @@ platform.Init ();
 string line;
 while ((line = Console.ReadLine ()) != null) {
 	string[] words = line.Split (' ');
-	IDictionary<string, string> extra = AbstractPlatform.ToDictoryary (words.Length > 3 ? words [3] : "");
+	IDictionary<string, string> extra = AbstractPlatform.ToDictionary (words.Length > 3 ? words [3] : "");
 	if (words [0] == "auth")
 		platform.Auth (words [1], words [2], extra);
 	else if (words [0] == "register")

@@ -24,7 +24,7 @@ namespace Platform
 			return AbstractPlatform.ParsePairs (File.ReadAllLines (path));
 		}
 
-		public static Dictionary<string, string> ToDictoryary (string text)
+		public static Dictionary<string, string> ToDictionary (string text)
 		{
 			return AbstractPlatform.ParsePairs (text.Split ('&'));
 		}

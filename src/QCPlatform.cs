@@ -63,7 +63,7 @@ namespace Platform
 				// On a transport error status stays "-1", which tells a network failure apart from
 				// a rejection by the portal ("1").
 				if (string.IsNullOrEmpty (www.error)) {
-					IDictionary<string, string> nativeResult = AbstractPlatform.ToDictoryary (www.text.Trim ());
+					IDictionary<string, string> nativeResult = AbstractPlatform.ToDictionary (www.text.Trim ());
 
 					// A reply without a "result" key counts as a rejection, so only an explicit
 					// non-"fail" result yields status "0".
@@ -110,14 +110,14 @@ namespace Platform
 		public void NativeBuyIAP (string args)
 		{
 			if (!config.ContainsKey ("RechargeURL")) {
-				IDictionary<string, string> failMap = AbstractPlatform.ToDictoryary (args);
+				IDictionary<string, string> failMap = AbstractPlatform.ToDictionary (args);
 				failMap.Add ("status", "-1");
 				failMap.Add ("message", "支付未开放");
 				this.NotifyBuyIAPResult (failMap);
 				return;
 			}
 
-			Dictionary<string, string> argsMap = AbstractPlatform.ToDictoryary (args);
+			Dictionary<string, string> argsMap = AbstractPlatform.ToDictionary (args);
 			// Throws if args lacks "serverID" or "account"; RechargeURL takes them as {0} and {1}.
 			String url = string.Format (this.config ["RechargeURL"], UnityEngine.WWW.EscapeURL (argsMap ["serverID"]), UnityEngine.WWW.EscapeURL (argsMap ["account"]));
 
